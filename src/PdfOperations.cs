@@ -1,11 +1,14 @@
+using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Docnet.Core;
 using Docnet.Core.Models;
 using Docnet.Core.Readers;
 using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using PdfSharp.Snippets.Font;
 using Tesseract;
 
 namespace PdfUtilities.App;
@@ -13,6 +16,14 @@ namespace PdfUtilities.App;
 internal static class PdfOperations
 {
     private const double PointsPerInch = 72d;
+
+    static PdfOperations()
+    {
+        // PDFsharp resolves no font unless told where fonts come from: Windows' own fonts under
+        // Windows, and its failsafe substitute everywhere else.
+        GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+        GlobalFontSettings.FallbackFontResolver = new FailsafeFontResolver();
+    }
 
     public static void MergePdfs(IReadOnlyList<string> inputPaths, string outputPath)
     {
@@ -261,16 +272,16 @@ internal static class PdfOperations
         }
 
         var values = new List<int>();
-        var segments = pageSpec.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        var segments = pageSpec.Split(',').Select(static part => part.Trim()).Where(static part => part.Length > 0);
 
         foreach (var segment in segments)
         {
-            if (segment.Contains('-', StringComparison.Ordinal))
+            if (segment.IndexOf('-') >= 0)
             {
                 // Splitting at most in two keeps text like "3-4-5" as the bounds "3" and "4-5",
                 // which then fails to parse and gives the format error. A leading minus, as in
                 // "-2", also lands here, with an empty start.
-                var bounds = segment.Split('-', 2, StringSplitOptions.TrimEntries);
+                var bounds = segment.Split(new[] { '-' }, 2).Select(static bound => bound.Trim()).ToArray();
                 if (bounds.Length != 2 || !int.TryParse(bounds[0], out var start) || !int.TryParse(bounds[1], out var end))
                 {
                     throw new InvalidOperationException($"Use page numbers like 1, 3, or ranges like 5-8.");
