@@ -284,7 +284,7 @@ internal static class PdfOperations
                 var bounds = segment.Split(new[] { '-' }, 2).Select(static bound => bound.Trim()).ToArray();
                 if (bounds.Length != 2 || !int.TryParse(bounds[0], out var start) || !int.TryParse(bounds[1], out var end))
                 {
-                    throw new InvalidOperationException($"Use page numbers like 1, 3, or ranges like 5-8.");
+                    throw new InvalidOperationException("Use page numbers like 1, 3, or ranges like 5-8.");
                 }
 
                 if (start <= 0 || end <= 0)
@@ -463,9 +463,7 @@ internal static class PdfOperations
             var lines = pageText.Replace("\r\n", "\n").Split('\n');
             for (var lineIndex = 0; lineIndex < lines.Length; lineIndex++)
             {
-                var line = lines[lineIndex];
-
-                body.AppendChild(CreateWordParagraph(line));
+                body.AppendChild(CreateWordParagraph(lines[lineIndex]));
             }
 
             if (pageIndex < pageTexts.Count - 1)
