@@ -16,6 +16,9 @@ namespace PdfUtilities.App;
 internal static class PdfOperations
 {
     private const double PointsPerInch = 72d;
+    // A PDF holds at most 8,388,607 indirect objects and every page is one of them, so no
+    // document has a page past this number.
+    private const int MaxPdfPageNumber = 8_388_607;
 
     static PdfOperations()
     {
@@ -297,8 +300,13 @@ internal static class PdfOperations
                     throw new InvalidOperationException("Page ranges must go from low to high.");
                 }
 
-                // Ranges are expanded page by page, so a very large upper bound makes a very large
-                // list before any page-count check runs.
+                // Ranges are expanded page by page before any page-count check runs, so an upper
+                // bound past any document's last page is refused here.
+                if (end > MaxPdfPageNumber)
+                {
+                    throw new InvalidOperationException($"Page {end} is outside the document range.");
+                }
+
                 for (var page = start; page <= end; page++)
                 {
                     values.Add(page);
