@@ -302,10 +302,7 @@ internal static class PdfOperations
 
                 // Ranges are expanded page by page before any page-count check runs, so an upper
                 // bound past any document's last page is refused here.
-                if (end > MaxPdfPageNumber)
-                {
-                    throw new InvalidOperationException($"Page {end} is outside the document range.");
-                }
+                ValidatePagesExist([end], MaxPdfPageNumber);
 
                 for (var page = start; page <= end; page++)
                 {
